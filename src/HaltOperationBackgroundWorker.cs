@@ -141,18 +141,18 @@ namespace Smdn.Applications.SimpleHalt {
     private static void DoHaltImmediately(HaltOption option)
     {
       switch (option.Method) {
-        case Halt.HaltMethod.Restart:
+        case Halt.HaltMethod.Reboot:
         case Halt.HaltMethod.Shutdown:
-        case Halt.HaltMethod.PowerOff:
+        case Halt.HaltMethod.Poweroff:
         case Halt.HaltMethod.Logoff:
           Halt.ExitImmediately(Halt.ToExitMethod(option.Method));
           break;
-        case Halt.HaltMethod.Standby:
+        case Halt.HaltMethod.Suspend:
         case Halt.HaltMethod.Hibernate:
           // Suspend is forced here regardless of KillIfHung, matching the "immediately" intent.
           Halt.Suspend(Halt.ToSuspendMethod(option.Method), true);
           break;
-        case Halt.HaltMethod.LockWorkStation:
+        case Halt.HaltMethod.Lock:
           Halt.Lock();
           break;
       }
@@ -161,17 +161,17 @@ namespace Smdn.Applications.SimpleHalt {
     private static void DoHalt(HaltOption option)
     {
       switch (option.Method) {
-        case Halt.HaltMethod.Restart:
+        case Halt.HaltMethod.Reboot:
         case Halt.HaltMethod.Shutdown:
-        case Halt.HaltMethod.PowerOff:
+        case Halt.HaltMethod.Poweroff:
         case Halt.HaltMethod.Logoff:
           Halt.Exit(Halt.ToExitMethod(option.Method), option.KillIfHung);
           break;
-        case Halt.HaltMethod.Standby:
+        case Halt.HaltMethod.Suspend:
         case Halt.HaltMethod.Hibernate:
           Halt.Suspend(Halt.ToSuspendMethod(option.Method), option.KillIfHung);
           break;
-        case Halt.HaltMethod.LockWorkStation:
+        case Halt.HaltMethod.Lock:
           Halt.Lock();
           break;
       }
@@ -250,16 +250,16 @@ namespace Smdn.Applications.SimpleHalt {
           attentionToProcess = null;
 
           switch (option.Method) {
-            case Halt.HaltMethod.Restart:
+            case Halt.HaltMethod.Reboot:
             case Halt.HaltMethod.Shutdown:
-            case Halt.HaltMethod.PowerOff:
+            case Halt.HaltMethod.Poweroff:
             case Halt.HaltMethod.Logoff:
               if (option.Immediately)
                 attentionToProcess = @"即時停止します。　保存されていないデータが失われる場合があります。";
               else if (option.KillIfHung)
                 attentionToProcess = @"応答しないアプリケーションがある場合は強制的に終了します。　保存されていないデータが失われる場合があります。";
               break;
-            case Halt.HaltMethod.Standby:
+            case Halt.HaltMethod.Suspend:
             case Halt.HaltMethod.Hibernate:
               // Without forcing, a suspend may be refused by other applications, so the user is
               // warned.

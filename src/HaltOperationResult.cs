@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 
-using Smdn.Windows.BaseServices.Halt;
+using static Smdn.Windows.BaseServices.Halt;
 
 namespace Smdn.Applications.SimpleHalt {
   /// <summary>停止動作の結果を保持するためのクラス</summary>

@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Text;
 using System.IO;
 
-using Smdn.Windows.BaseServices.Halt;
+using static Smdn.Windows.BaseServices.Halt;
 
 namespace Smdn.Applications.SimpleHalt {
   /// <summary>停止に関するオプションを保持するためのクラス</summary>

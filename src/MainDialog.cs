@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 using Smdn.Formats.Ini;
-using Smdn.Windows.BaseServices.Halt;
+using static Smdn.Windows.BaseServices.Halt;
 using Smdn.Windows.Forms;
 
 using Microsoft.Win32;
@@ -1200,7 +1200,7 @@ namespace Smdn.Applications.SimpleHalt {
     
 #region "Classes"
     /// <summary>
-    /// Item order sets the indices. Index 0 is LogOff, and Initialize selects it, overriding the
+    /// Item order sets the indices. Index 0 is Logoff, and Initialize selects it, overriding the
     /// designer's Shutdown.
     /// </summary>
     private class HaltMethodDropDownList : FormattingDropDownList<HaltMethod> {
@@ -1212,13 +1212,13 @@ namespace Smdn.Applications.SimpleHalt {
       {
         this.StringFormatter = ToString;
         
-        this.Items.Add(HaltMethod.LogOff);
+        this.Items.Add(HaltMethod.Logoff);
         this.Items.Add(HaltMethod.Reboot);
-        this.Items.Add(HaltMethod.Standby);
+        this.Items.Add(HaltMethod.Lock);
         this.Items.Add(HaltMethod.Shutdown);
         this.Items.Add(HaltMethod.Suspend);
         this.Items.Add(HaltMethod.Hibernate);
-        this.Items.Add(HaltMethod.PowerOff);
+        this.Items.Add(HaltMethod.Poweroff);
       }
     }
     #endregion
