@@ -42,10 +42,10 @@ namespace Smdn.Applications.SimpleHalt.Tests {
     [Fact]
     public void CountdownHaltsWhenDue()
     {
-      var option = new HaltOption(HaltMethod.Shutdown, TimeSpan.FromSeconds(1));
+      var option = new HaltOption(HaltMethod.Shutdown, TimeSpan.FromSeconds(2));
 
       option.KeepSystemActive = true;
-      option.NotifyInterval = TimeSpan.FromMilliseconds(300);
+      option.NotifyInterval = TimeSpan.FromSeconds(1);
 
       using (var error = new ErrorCapture()) {
         var progresses = Run(option);
