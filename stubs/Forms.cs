@@ -14,7 +14,12 @@ namespace Smdn.Windows.Forms {
     public event EventHandler ValueChanged;
 
     public TimeSpan Value {
-      get { return value; }
+      get {
+        // a pending edit is taken first, as the framework's up-downs do
+        if (UserEdit)
+          ValidateEditText();
+        return value;
+      }
       set {
         if (value < minimum)
           value = minimum;
@@ -68,6 +73,9 @@ namespace Smdn.Windows.Forms {
     protected override void ValidateEditText()
     {
       if (UserEdit && StringToTimeSpanConverter != null) {
+        // cleared first: setting Value sets Text, which validates again while UserEdit is set
+        UserEdit = false;
+
         try {
           Value = StringToTimeSpanConverter(Text);
         }
@@ -86,6 +94,14 @@ namespace Smdn.Windows.Forms {
       ChangingText = true;
       Text = (timeSpanToStringConverter == null) ? value.ToString() : timeSpanToStringConverter(value);
       ChangingText = false;
+    }
+
+    protected override void OnLostFocus(EventArgs e)
+    {
+      if (UserEdit)
+        ValidateEditText();
+
+      base.OnLostFocus(e);
     }
 
     public void BeginInit()

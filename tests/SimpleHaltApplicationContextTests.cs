@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -26,6 +27,23 @@ namespace Smdn.Applications.SimpleHalt.Tests {
       })) {
         Assert.True(app.WaitForEnd(Timeout));
         Assert.Equal("Halt.Exit(Reboot, False)", error.Text.Trim());
+      }
+    }
+
+    [Fact]
+    public void WindowCountsDownTheTypedSpan()
+    {
+      using (var started = new ManualResetEventSlim())
+      using (var app = new RunningApplication(null, a => {
+        // typed, not yet taken: the up-down's text box holds the edit
+        a.Find<Smdn.Windows.Forms.TimeSpanUpDown>("timeSpanUpDownHaltAfter").Controls.OfType<TextBox>().Single().Text = "3";
+        a.Find<Button>("buttonHaltOrAbort").PerformClick();
+        a.Find<Button>("buttonHaltOrAbort").PerformClick(); // abort
+        started.Set();
+      })) {
+        Assert.True(started.Wait(Timeout));
+        Assert.Equal(TimeSpan.FromMinutes(3), Config.HaltOptions.Default.HaltAfter);
+        Assert.False(app.WaitForEnd(TimeSpan.FromSeconds(1)));
       }
     }
 
