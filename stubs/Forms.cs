@@ -72,10 +72,12 @@ namespace Smdn.Windows.Forms {
 
     protected override void ValidateEditText()
     {
-      if (UserEdit && StringToTimeSpanConverter != null) {
-        // cleared first: setting Value sets Text, which validates again while UserEdit is set
-        UserEdit = false;
+      var edited = UserEdit;
 
+      // cleared first: setting Value sets Text, which validates again while UserEdit is set
+      UserEdit = false;
+
+      if (edited && StringToTimeSpanConverter != null) {
         try {
           Value = StringToTimeSpanConverter(Text);
         }
@@ -84,7 +86,6 @@ namespace Smdn.Windows.Forms {
         }
       }
 
-      UserEdit = false;
       UpdateEditText();
     }
 
