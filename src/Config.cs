@@ -52,8 +52,8 @@ namespace Smdn.Applications.SimpleHalt {
 
         document.Save(configFilePath);
       }
-      catch {
-        /* ignore */
+      catch (Exception ex) {
+        Console.Error.WriteLine("configuration file '{0}' not saved: {1}", configFilePath, ex.Message);
       }
     }
 

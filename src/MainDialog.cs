@@ -34,7 +34,7 @@ namespace Smdn.Applications.SimpleHalt {
       }
     }
     private bool detailView = false;
-    private System.Text.RegularExpressions.Regex timeSpanRegex = new System.Text.RegularExpressions.Regex(@"((?<days>\d+)\s*日)?\s*((?<hours>\d+)\s*時間)?\s*((?<minutes>\d+)\s*分)?\s*((?<seconds>\d+)\s*秒)?", System.Text.RegularExpressions.RegexOptions.Singleline);
+    private System.Text.RegularExpressions.Regex timeSpanRegex = new System.Text.RegularExpressions.Regex(@"^(?=\s*\d)\s*((?<days>\d+)\s*日)?\s*((?<hours>\d+)\s*時間)?\s*((?<minutes>\d+)\s*分)?\s*((?<seconds>\d+)\s*秒)?\s*$", System.Text.RegularExpressions.RegexOptions.Singleline);
     #endregion
 
     #region "method/event handler"
@@ -160,6 +160,7 @@ namespace Smdn.Applications.SimpleHalt {
       if (int.TryParse(str, out min))
         return TimeSpan.FromMinutes(min);
       else {
+        // The whole text must be units, at least one of them, in this order.
         Match match = timeSpanRegex.Match(str);
 
         if (!match.Success)
@@ -503,10 +504,10 @@ namespace Smdn.Applications.SimpleHalt {
       
       string relative_location;
       
-      // Under NT with major version 6 and minor version 2 or higher, the shortcut goes into the
-      // pinned-taskbar folder. Every other case uses the Quick Launch folder.
+      // Under NT with version 6.2 or higher, the shortcut goes into the pinned-taskbar folder. Every
+      // other case uses the Quick Launch folder.
       if (Environment.OSVersion.Platform == PlatformID.Win32NT && 6 <= Environment.OSVersion.Version.Major) {
-        if (2 <= Environment.OSVersion.Version.Minor)
+        if (6 < Environment.OSVersion.Version.Major || 2 <= Environment.OSVersion.Version.Minor)
           relative_location = @"Microsoft\Internet Explorer\Quick Launch\User Pinned\TaskBar";
         else
           relative_location = @"Microsoft\Internet Explorer\Quick Launch";

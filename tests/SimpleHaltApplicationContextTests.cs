@@ -35,8 +35,13 @@ namespace Smdn.Applications.SimpleHalt.Tests {
     {
       using (var started = new ManualResetEventSlim())
       using (var app = new RunningApplication(null, a => {
+        var upDown = a.Find<Smdn.Windows.Forms.TimeSpanUpDown>("timeSpanUpDownHaltAfter");
+        var textBox = upDown.Controls.OfType<TextBox>().Single();
         // typed, not yet taken: the up-down's text box holds the edit
-        a.Find<Smdn.Windows.Forms.TimeSpanUpDown>("timeSpanUpDownHaltAfter").Controls.OfType<TextBox>().Single().Text = "3";
+        textBox.Text = "3";
+        upDown.Value.ToString(); // taken, as when the field is left
+        // a text that is no span is rejected, and the span stays
+        textBox.Text = "abc";
         a.Find<Button>("buttonHaltOrAbort").PerformClick();
         a.Find<Button>("buttonHaltOrAbort").PerformClick(); // abort
         started.Set();
