@@ -54,8 +54,8 @@ namespace Smdn.Applications.SimpleHalt {
       // halt after
       timeSpanUpDownHaltAfter.Minimum = TimeSpan.Zero;
       // The designer allows negative spans. These bounds override that, limiting the value to zero
-      // through TimeSpan.FromTicks(long.MaxValue).
-      timeSpanUpDownHaltAfter.Maximum = TimeSpan.FromTicks(long.MaxValue);
+      // through TimeSpan.MaxValue.
+      timeSpanUpDownHaltAfter.Maximum = TimeSpan.MaxValue;
       timeSpanUpDownHaltAfter.Increment = TimeSpan.FromMinutes(1d);
       timeSpanUpDownHaltAfter.TimeSpanToStringConverter = delegate(TimeSpan val) {
         // The largest non-zero unit leads and carries the total in that unit. For example, 1 day 2
@@ -73,7 +73,7 @@ namespace Smdn.Applications.SimpleHalt {
       
       // notify
       timeSpanUpDownNotifyInterval.Minimum = TimeSpan.Zero;
-      timeSpanUpDownNotifyInterval.Maximum = TimeSpan.FromTicks(long.MaxValue);
+      timeSpanUpDownNotifyInterval.Maximum = TimeSpan.MaxValue;
       timeSpanUpDownNotifyInterval.Increment = TimeSpan.FromMinutes(1d);
       timeSpanUpDownNotifyInterval.TimeSpanToStringConverter = delegate(TimeSpan val) {
         // Only the hour component is tested. So an interval of exactly one day has Hours == 0 and
