@@ -215,18 +215,18 @@ namespace Smdn.Applications.SimpleHalt {
             (bool)argProperty.GetValue(this, null))
           list.Add(String.Format("/{0}", arg));
         else if ((argProperty.PropertyType == typeof(string)) &&
-                (string)argProperty.GetValue(this, null) != null)
-          list.Add(String.Format("/{0}:{1}", arg, (string)argProperty.GetValue(this, null)));
+                argProperty.GetValue(this, null) != null)
+          list.Add(String.Format("/{0}:{1}", arg, argProperty.GetValue(this, null)));
         else if ((argProperty.PropertyType == typeof(TimeSpan)))
-          list.Add(String.Format("/{0}:{1}", arg, (TimeSpan)argProperty.GetValue(this, null)));
+          list.Add(String.Format("/{0}:{1}", arg, argProperty.GetValue(this, null)));
         else if ((argProperty.PropertyType == typeof(TimeSpan?)) &&
                 (((TimeSpan?)argProperty.GetValue(this, null)).HasValue))
-          list.Add(String.Format("/{0}:{1}", arg, (TimeSpan)argProperty.GetValue(this, null)));
+          list.Add(String.Format("/{0}:{1}", arg, argProperty.GetValue(this, null)));
         else if ((argProperty.PropertyType == typeof(DateTime?)) &&
                 (((DateTime?)argProperty.GetValue(this, null)).HasValue))
-          list.Add(String.Format("/{0}:{1:yyyy/M/d;H:m:s}", arg, (DateTime)argProperty.GetValue(this, null)));
+          list.Add(String.Format("/{0}:{1:yyyy/M/d;H:m:s}", arg, argProperty.GetValue(this, null)));
         else if (argProperty.PropertyType == typeof(HaltMethod))
-          list.Add(String.Format("/{0}:{1}", arg, (HaltMethod)argProperty.GetValue(this, null)));
+          list.Add(String.Format("/{0}:{1}", arg, argProperty.GetValue(this, null)));
       }
 
       return list.ToArray();

@@ -449,7 +449,7 @@ namespace Smdn.Applications.SimpleHalt {
       
       // notify
       option.NotifyInterval = checkBoxNotify.Checked
-        ? (TimeSpan?)timeSpanUpDownNotifyInterval.Value
+        ? timeSpanUpDownNotifyInterval.Value
         : (TimeSpan?)null;
 
       // dontquit/forcequit
