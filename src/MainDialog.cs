@@ -34,7 +34,7 @@ namespace Smdn.Applications.SimpleHalt {
       }
     }
     private bool detailView = false;
-    private System.Text.RegularExpressions.Regex timeSpanRegex = new System.Text.RegularExpressions.Regex(@"^(?=\s*\d)\s*((?<days>\d+)\s*日)?\s*((?<hours>\d+)\s*時間)?\s*((?<minutes>\d+)\s*分)?\s*((?<seconds>\d+)\s*秒)?\s*$", System.Text.RegularExpressions.RegexOptions.Singleline);
+    private Regex timeSpanRegex = new Regex(@"^(?=\s*\d)\s*((?<days>\d+)\s*日)?\s*((?<hours>\d+)\s*時間)?\s*((?<minutes>\d+)\s*分)?\s*((?<seconds>\d+)\s*秒)?\s*$", RegexOptions.Singleline);
     #endregion
 
     #region "method/event handler"
