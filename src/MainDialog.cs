@@ -1205,13 +1205,13 @@ namespace Smdn.Applications.SimpleHalt {
     /// designer's Shutdown.
     /// </summary>
     private class HaltMethodDropDownList : FormattingDropDownList<HaltMethod> {
-      static Converter<HaltMethod, string> ToString = new Converter<HaltMethod, string>(delegate(HaltMethod method) {
+      static Converter<HaltMethod, string> HaltMethodFormatter = new Converter<HaltMethod, string>(delegate(HaltMethod method) {
         return HaltOption.GetHaltMethodString(method);
       });
       
       public HaltMethodDropDownList()
       {
-        this.StringFormatter = ToString;
+        this.StringFormatter = HaltMethodFormatter;
         
         this.Items.Add(HaltMethod.Logoff);
         this.Items.Add(HaltMethod.Reboot);
